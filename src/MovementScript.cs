@@ -1,0 +1,130 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Robber: walks to a random shooting spot, turns to the player and fires a single shot after a
+/// cooldown.
+/// </summary>
+public class MovementScript : MonoBehaviour
+{
+	private void Start()
+	{
+		this.coolDownBeforeShoot = GameManager.Instance.TimeBeforeShoot;
+		this.speed = GameManager.Instance.Speed;
+		this.playerAudioSource = base.GetComponent<AudioSource>();
+		// Random arrival tolerance of 0.1 to 0.8 units, so robbers do not stop on the exact same
+		// point.
+		this.stopDistance = UnityEngine.Random.Range(1f, 8f) / 10f;
+		this.enemyAnimator = base.GetComponent<Animator>();
+		this.player = GameObject.FindGameObjectWithTag("Player").transform;
+		this.ShootPoints = GameManager.Instance.ShootPoints;
+		// The point index also chooses which side the emoticon appears on, so points 0 and 1 and
+		// points 2 and 3 must sit on opposite sides.
+		this.runPointNum = UnityEngine.Random.Range(0, this.ShootPoints.Length);
+		this.target = this.ShootPoints[this.runPointNum].transform;
+	}
+
+	private void Update()
+	{
+		if (!GameManager.Instance.Paused)
+		{
+			this.MoveTowardsTarget();
+		}
+	}
+
+	private void MoveTowardsTarget()
+	{
+		Vector3 position = this.target.position;
+		Vector3 position2 = base.transform.position;
+		if (Vector3.Distance(position2, position) > this.stopDistance)
+		{
+			// Moving removes any emoticon left from a stop.
+			if (this.comicObj != null)
+			{
+				UnityEngine.Object.Destroy(this.comicObj);
+			}
+			Vector3 normalized = (position - position2).normalized;
+			base.transform.LookAt(base.transform.position + new Vector3(0f, 0f, 1f), normalized);
+			base.transform.Translate(normalized.x * this.speed * Time.deltaTime, normalized.y * this.speed * Time.deltaTime, normalized.z * this.speed * Time.deltaTime, Space.World);
+			return;
+		}
+		base.GetComponent<SpriteRenderer>().sprite = this.shotSprite;
+		this.enemyAnimator.SetBool("stopped", true);
+		// Shown once per stop; the object is destroyed after 0.51 s but its reference keeps
+		// testing non-null, so it is not spawned again.
+		if (this.comicObj == null)
+		{
+			// The exclusive upper bound 4 requires at least four emoticon prefabs.
+			int num = UnityEngine.Random.Range(0, 4);
+			if (this.runPointNum == 0 || this.runPointNum == 1)
+			{
+				this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
+				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
+			}
+			else if (this.runPointNum == 2 || this.runPointNum == 3)
+			{
+				this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
+				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
+			}
+		}
+		// Angle to the player in degrees, minus 90 because the sprite faces up. For example, a
+		// player straight right gives 0 - 90 = -90.
+		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * 57.29578f - 90f;
+		base.transform.eulerAngles = new Vector3(0f, 0f, eulerAngles);
+		this.coolDownBeforeShoot -= Time.deltaTime;
+		// The shot flag limits each robber to one bullet.
+		if (this.coolDownBeforeShoot < 0f && !this.shot)
+		{
+			this.shot = true;
+			this.ShotPlayer(eulerAngles);
+		}
+	}
+
+	private void ShotPlayer(float angle)
+	{
+		if (PlayerPrefs.GetInt("AudioOn") == 1)
+		{
+			this.playerAudioSource.PlayOneShot(this.gunShot);
+		}
+		// Adding 90 back gives the bullet the world angle of the direction to the player.
+		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
+		float num = this.player.transform.position.x - gameObject.transform.position.x;
+		float num2 = this.player.transform.position.y - gameObject.transform.position.y;
+		Rigidbody2D component = gameObject.GetComponent<Rigidbody2D>();
+		// Fixed impulse of 15 along the direction to the player, taken from the muzzle position.
+		component.AddForce(new Vector2(num, num2).normalized * 15f, ForceMode2D.Impulse);
+		UnityEngine.Object.Destroy(gameObject, 2f);
+	}
+
+	private GameObject comicObj;
+
+	public GameObject[] comicEmoticones;
+
+	public AudioClip gunShot;
+
+	private AudioSource playerAudioSource;
+
+	public Sprite shotSprite;
+
+	public GameObject bullet;
+
+	public GameObject enemyScope;
+
+	private bool shot;
+
+	private float coolDownBeforeShoot = 0.7f;
+
+	public Transform player;
+
+	public Transform target;
+
+	private float speed;
+
+	private GameObject[] ShootPoints;
+
+	private int runPointNum;
+
+	private Animator enemyAnimator;
+
+	private float stopDistance;
+}
