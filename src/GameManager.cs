@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook;
-using Facebook.MiniJSON;
 using UnityEngine.UI;
 using GooglePlayGames;
 
