@@ -118,6 +118,10 @@ public class GameManager : MonoBehaviour {
 	void Start () {
 		SoundManager = GameObject.FindGameObjectWithTag("MusicPlayer").GetComponent<KeepBetweenScenes>();
 		startSpawning = false;
+		PlayGamesPlatform.Activate();
+		Social.localUser.Authenticate((bool success) => {
+			Authenticated = success;
+		});
 
 		// First launch defaults sound on, so the read below sees 1.
 		if (PlayerPrefs.HasKey("AudioOn") == false) { 

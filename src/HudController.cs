@@ -282,6 +282,6 @@ public class HudController : MonoBehaviour
 	}
 	public void AfficheLeaderBoard()
 	{
-		
+		GameManager.Instance.ShowLeaderboardUI();
 	}
 }

@@ -33,6 +33,7 @@ public class KeepBetweenScenes : MonoBehaviour
 
 	public void PlaySoundInnocentKill()
 	{
+		this.FXSource.PlayOneShot(this.AudioInnocentShoot);
 	}
 
 	public void PlayHighScore()
@@ -43,6 +44,7 @@ public class KeepBetweenScenes : MonoBehaviour
 	private IEnumerator waitBeforPlay()
 	{
 		yield return new WaitForSeconds(1f);
+		this.FXSource.PlayOneShot(this.AudioWin);
 		yield break;
 	}
 
@@ -56,6 +58,7 @@ public class KeepBetweenScenes : MonoBehaviour
 
 	public void PlaySoundDead()
 	{
+		this.FXSource.PlayOneShot(this.AudioPlayerKill);
 	}
 
 	private void OnLevelWasLoaded(int level)
