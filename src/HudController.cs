@@ -219,9 +219,10 @@ public class HudController : MonoBehaviour
 	{
 		if(!ExitGameActif)
 		{
-			ExitGameActif=true;
 			GA.API.Design.NewEvent("Click:ExitGame");
 			AffichePopup();
+			// Set after AffichePopup, whose DesactiveExitGame clears it.
+			ExitGameActif=true;
 			for(int i=0;i<ExitGame.Length;i++)
 			{
 				ExitGame[i].SetActive(true);

@@ -50,8 +50,8 @@ public class MovementScript : MonoBehaviour
 		}
 		base.GetComponent<SpriteRenderer>().sprite = this.shotSprite;
 		this.enemyAnimator.SetBool("stopped", true);
-		// Shown once per stop; the object is destroyed after 0.51 s but its reference keeps
-		// testing non-null, so it is not spawned again.
+		// Shown when none is up; it is destroyed after 0.51 s, and a destroyed object tests null,
+		// so a robber that stays stopped shows another.
 		if (this.comicObj == null)
 		{
 			// The exclusive upper bound 4 requires at least four emoticon prefabs.

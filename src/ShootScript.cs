@@ -47,8 +47,8 @@ public class ShootScript : MonoBehaviour
 		float num3 = vector.x - position.x;
 		float num4 = vector.y - position.y;
 		float eulerAngles = Mathf.Atan2(num4, num3) * 57.29578f;
-		// Adding 90 turns the sprite, which faces up, toward the cursor.
-		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, eulerAngles + 90f));
+		// Subtracting 90 turns the sprite, which faces up, toward the cursor.
+		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, eulerAngles - 90f));
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, eulerAngles));
 		Rigidbody2D component = gameObject.GetComponent<Rigidbody2D>();
 		component.AddForce(new Vector2(num3, num4).normalized * this.bulletForce, ForceMode2D.Impulse);
