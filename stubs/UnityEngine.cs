@@ -103,7 +103,7 @@ namespace UnityEngine {
 
 	// The engine's loop, which the start runs once a frame.
 	public static class Engine {
-		public static float step = 0.02f;
+		public const float step = 0.02f;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<(GameObject obj, float at)> dying = new List<(GameObject, float)>();
 		static readonly List<Routine> routines = new List<Routine>();
