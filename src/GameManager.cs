@@ -255,8 +255,7 @@ public class GameManager : MonoBehaviour {
 		int counter = PlayerPrefs.GetInt ("KilledCop",0) + 1;
 		PlayerPrefs.SetInt ("KilledCop", counter);
 		SoundManager.PlaySoundDead ();
-		int tmp = 0;
-		tmp = PlayerPrefs.GetInt("bestScore",0);
+		int tmp = PlayerPrefs.GetInt("bestScore",0);
 		// Differs only when AddScore raised the stored best during this run.
 		if (BestScoreBeforKilled != tmp) {
 			GA.API.Design.NewEvent ("High_Scores", tmp);		
@@ -285,8 +284,7 @@ public class GameManager : MonoBehaviour {
 		int counter = PlayerPrefs.GetInt ("KilledHostage",0) + 1;
 		PlayerPrefs.SetInt ("KilledHostage", counter);
 		SoundManager.PlaySoundInnocentKill ();
-		int tmp = 0;
-		tmp = PlayerPrefs.GetInt("bestScore",0);
+		int tmp = PlayerPrefs.GetInt("bestScore",0);
 		if (BestScoreBeforKilled != tmp) {
 			GA.API.Design.NewEvent ("High_Scores", tmp);		
 			GA.API.Design.NewEvent ("High_Scores:" + tmp);

@@ -17,22 +17,14 @@ public class GameOver : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D collider)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bloodSplash, base.transform.position, Quaternion.identity);
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
-		int i = 0;
-		int num = array.Length;
-		while (i < num)
+		UnityEngine.Object.Instantiate(this.bloodSplash, base.transform.position, Quaternion.identity);
+		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
 		{
-			UnityEngine.Object.Destroy(array[i]);
-			i++;
+			UnityEngine.Object.Destroy(enemy);
 		}
-		array = GameObject.FindGameObjectsWithTag("Innocent");
-		int j = 0;
-		int num2 = array.Length;
-		while (j < num2)
+		foreach (GameObject innocent in GameObject.FindGameObjectsWithTag("Innocent"))
 		{
-			UnityEngine.Object.Destroy(array[j]);
-			j++;
+			UnityEngine.Object.Destroy(innocent);
 		}
 		// Pausing first makes each bystander's OnDestroy skip the saved count and event while the
 		// scene is cleared.

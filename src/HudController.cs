@@ -196,7 +196,7 @@ public class HudController : MonoBehaviour
 		// skips the division and shows 0%.
 		float accur = 0f;
 		if(score >0){
-			accur = ((float)score/(float)Accuracy)*100f;
+			accur = ((float)score/Accuracy)*100f;
 					LabelAccuracy.text="Accuracy : "+accur.ToString("f2")+"%";
 		}
 		else { LabelAccuracy.text="Accuracy : 0%";}
@@ -278,7 +278,7 @@ public class HudController : MonoBehaviour
 	}
 	public void quitGame()
 	{
-		Debug.Log((string.Empty));
+		Debug.Log(string.Empty);
 		Application.Quit();
 	}
 	public void AfficheLeaderBoard()

@@ -19,10 +19,9 @@ public class KeepBetweenScenes : MonoBehaviour
 			return;
 		}
 		// A duplicate only marks the surviving player as started before removing itself.
-		GameObject[] array = GameObject.FindGameObjectsWithTag("MusicPlayer");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject musicPlayer in GameObject.FindGameObjectsWithTag("MusicPlayer"))
 		{
-			gameObject.GetComponent<KeepBetweenScenes>().gameIsStarted = true;
+			musicPlayer.GetComponent<KeepBetweenScenes>().gameIsStarted = true;
 		}
 		UnityEngine.Object.Destroy(base.gameObject);
 	}
@@ -45,7 +44,6 @@ public class KeepBetweenScenes : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1f);
 		this.FXSource.PlayOneShot(this.AudioWin);
-		yield break;
 	}
 
 	public void ActivateCarPolice()
@@ -73,7 +71,7 @@ public class KeepBetweenScenes : MonoBehaviour
 	private void OnApplicationQuit()
 	{
 		// Sends the replay count once, when the application quits.
-		GA.API.Design.NewEvent("nbr_replay_session", new float?((float)this.nbrReplay));
+		GA.API.Design.NewEvent("nbr_replay_session", this.nbrReplay);
 	}
 
 	private void Update()

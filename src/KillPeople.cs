@@ -19,7 +19,7 @@ public class KillPeople : MonoBehaviour
 		if (collider.gameObject.tag == "Enemy")
 		{
 			GameManager.Instance.AddScore();
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bloodSplash, collider.transform.position, Quaternion.identity);
+			UnityEngine.Object.Instantiate(this.bloodSplash, collider.transform.position, Quaternion.identity);
 			UnityEngine.Object.Destroy(collider.gameObject);
 			UnityEngine.Object.Destroy(base.gameObject);
 			GA.API.Design.NewEvent("nbr_robber_Killed");
@@ -30,23 +30,15 @@ public class KillPeople : MonoBehaviour
 			// Pause before destroying bystanders so their OnDestroy does not count them as saved.
 			GameManager.Instance.PauseGame();
 			GameManager.Instance.KilledInno();
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.bloodSplash, collider.transform.position, Quaternion.identity);
+			UnityEngine.Object.Instantiate(this.bloodSplash, collider.transform.position, Quaternion.identity);
 			UnityEngine.Object.Destroy(collider.gameObject);
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
-			int i = 0;
-			int num = array.Length;
-			while (i < num)
+			foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
-				UnityEngine.Object.Destroy(array[i]);
-				i++;
+				UnityEngine.Object.Destroy(enemy);
 			}
-			array = GameObject.FindGameObjectsWithTag("Innocent");
-			int j = 0;
-			int num2 = array.Length;
-			while (j < num2)
+			foreach (GameObject innocent in GameObject.FindGameObjectsWithTag("Innocent"))
 			{
-				UnityEngine.Object.Destroy(array[j]);
-				j++;
+				UnityEngine.Object.Destroy(innocent);
 			}
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

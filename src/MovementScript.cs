@@ -58,12 +58,12 @@ public class MovementScript : MonoBehaviour
 			int num = UnityEngine.Random.Range(0, 4);
 			if (this.runPointNum == 0 || this.runPointNum == 1)
 			{
-				this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
+				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 			}
 			else if (this.runPointNum == 2 || this.runPointNum == 3)
 			{
-				this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
+				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 			}
 		}
@@ -87,12 +87,11 @@ public class MovementScript : MonoBehaviour
 			this.playerAudioSource.PlayOneShot(this.gunShot);
 		}
 		// Adding 90 back gives the bullet the world angle of the direction to the player.
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
 		float num = this.player.transform.position.x - gameObject.transform.position.x;
 		float num2 = this.player.transform.position.y - gameObject.transform.position.y;
-		Rigidbody2D component = gameObject.GetComponent<Rigidbody2D>();
 		// Fixed impulse of 15 along the direction to the player, taken from the muzzle position.
-		component.AddForce(new Vector2(num, num2).normalized * 15f, ForceMode2D.Impulse);
+		gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(num, num2).normalized * 15f, ForceMode2D.Impulse);
 		UnityEngine.Object.Destroy(gameObject, 2f);
 	}
 

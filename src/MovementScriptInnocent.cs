@@ -81,12 +81,12 @@ public class MovementScriptInnocent : MonoBehaviour
 				// half, to the left otherwise.
 				if (base.transform.position.x < 0f)
 				{
-					this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.4f, 0f), Quaternion.identity);
+					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.4f, 0f), Quaternion.identity);
 					UnityEngine.Object.Destroy(this.comicObj, 0.5f);
 				}
 				else
 				{
-					this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.4f, 0f), Quaternion.identity);
+					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.4f, 0f), Quaternion.identity);
 					UnityEngine.Object.Destroy(this.comicObj, 0.5f);
 				}
 			}

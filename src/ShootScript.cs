@@ -29,7 +29,7 @@ public class ShootScript : MonoBehaviour
 		{
 			// Picks from the first two emoticon prefabs only.
 			int num = UnityEngine.Random.Range(0, 2);
-			this.comicObj = (GameObject)UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(1.5f, 0.5f, 0f), Quaternion.identity);
+			this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(1.5f, 0.5f, 0f), Quaternion.identity);
 			UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 		}
 		if (PlayerPrefs.GetInt("AudioOn") == 1)
@@ -40,18 +40,15 @@ public class ShootScript : MonoBehaviour
 		// Distance along y is used as the screen-to-world depth, which fits a camera looking down
 		// the y axis.
 		float num2 = Camera.main.transform.position.y - base.transform.position.y;
-		float x = Input.mousePosition.x;
-		float y = Input.mousePosition.y;
-		Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(x, y, num2));
+		Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, num2));
 		Vector3 position = base.transform.position;
 		float num3 = vector.x - position.x;
 		float num4 = vector.y - position.y;
 		float eulerAngles = Mathf.Atan2(num4, num3) * 57.29578f;
 		// Subtracting 90 turns the sprite, which faces up, toward the cursor.
 		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, eulerAngles - 90f));
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, eulerAngles));
-		Rigidbody2D component = gameObject.GetComponent<Rigidbody2D>();
-		component.AddForce(new Vector2(num3, num4).normalized * this.bulletForce, ForceMode2D.Impulse);
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, eulerAngles));
+		gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(num3, num4).normalized * this.bulletForce, ForceMode2D.Impulse);
 		// Bullets expire after 2 s, so misses do not build up.
 		UnityEngine.Object.Destroy(gameObject, 2f);
 	}
