@@ -69,7 +69,7 @@ public class MovementScript : MonoBehaviour
 		}
 		// Angle to the player in degrees, minus 90 because the sprite faces up. For example, a
 		// player straight right gives 0 - 90 = -90.
-		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * 57.29578f - 90f;
+		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
 		base.transform.eulerAngles = new Vector3(0f, 0f, eulerAngles);
 		this.coolDownBeforeShoot -= Time.deltaTime;
 		// The shot flag limits each robber to one bullet.

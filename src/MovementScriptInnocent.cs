@@ -67,7 +67,7 @@ public class MovementScriptInnocent : MonoBehaviour
 		}
 		this.innocentAnimator.SetBool("stopped", true);
 		base.GetComponent<SpriteRenderer>().sprite = this.idleSprite;
-		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * 57.29578f - 90f;
+		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
 		base.transform.eulerAngles = new Vector3(0f, 0f, eulerAngles);
 		// Counts down while stopped at any spot, but fleeing only starts from a shooting spot.
 		this.coolDownBeforeRun -= Time.deltaTime;

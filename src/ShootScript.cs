@@ -44,7 +44,7 @@ public class ShootScript : MonoBehaviour
 		Vector3 position = base.transform.position;
 		float num3 = vector.x - position.x;
 		float num4 = vector.y - position.y;
-		float eulerAngles = Mathf.Atan2(num4, num3) * 57.29578f;
+		float eulerAngles = Mathf.Atan2(num4, num3) * Mathf.Rad2Deg;
 		// Subtracting 90 turns the sprite, which faces up, toward the cursor.
 		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, eulerAngles - 90f));
 		GameObject gameObject = UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, eulerAngles));

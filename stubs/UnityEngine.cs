@@ -289,6 +289,7 @@ namespace UnityEngine {
 	public enum ForceMode2D { Force, Impulse }
 
 	public static class Mathf {
+		public const float Rad2Deg = 57.29578f;
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 	}
 
