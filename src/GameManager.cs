@@ -255,23 +255,23 @@ public class GameManager : MonoBehaviour {
 		int counter = PlayerPrefs.GetInt ("KilledCop",0) + 1;
 		PlayerPrefs.SetInt ("KilledCop", counter);
 		SoundManager.PlaySoundDead ();
-		int tmp = PlayerPrefs.GetInt("bestScore",0);
+		int bestScore = PlayerPrefs.GetInt("bestScore",0);
 		// Differs only when AddScore raised the stored best during this run.
-		if (BestScoreBeforKilled != tmp) {
-			GA.API.Design.NewEvent ("High_Scores", tmp);		
-			GA.API.Design.NewEvent ("High_Scores:" + tmp);
+		if (BestScoreBeforKilled != bestScore) {
+			GA.API.Design.NewEvent ("High_Scores", bestScore);		
+			GA.API.Design.NewEvent ("High_Scores:" + bestScore);
 			SoundManager.PlayHighScore ();
 		}
 		// Posts the stored best, not this run's score.
-		PostToLeaderboard (tmp);
+		PostToLeaderboard (bestScore);
 		GA.API.Design.NewEvent ("sum_Bullet_Game", sumBullet);
 		GA.API.Design.NewEvent ("nbr_robber_Killed_game", score);
 		// Lifetime robber total grows by this run's score.
-		int counter2 = PlayerPrefs.GetInt ("KilledRobber",0) + score;
-		PlayerPrefs.SetInt ("KilledRobber", counter2);
+		int robberCounter = PlayerPrefs.GetInt ("KilledRobber",0) + score;
+		PlayerPrefs.SetInt ("KilledRobber", robberCounter);
 		GA.API.Design.NewEvent ("nbr_Innocent_Saved_game", nbrInnocentSaved);
 		// The first argument tells the HUD whether a hostage caused the game over.
-		HudController.instance.AfficheGameOver (false, score, tmp, sumBullet);
+		HudController.instance.AfficheGameOver (false, score, bestScore, sumBullet);
 	}
 
 	public void InnocentSaved(){
@@ -284,19 +284,19 @@ public class GameManager : MonoBehaviour {
 		int counter = PlayerPrefs.GetInt ("KilledHostage",0) + 1;
 		PlayerPrefs.SetInt ("KilledHostage", counter);
 		SoundManager.PlaySoundInnocentKill ();
-		int tmp = PlayerPrefs.GetInt("bestScore",0);
-		if (BestScoreBeforKilled != tmp) {
-			GA.API.Design.NewEvent ("High_Scores", tmp);		
-			GA.API.Design.NewEvent ("High_Scores:" + tmp);
+		int bestScore = PlayerPrefs.GetInt("bestScore",0);
+		if (BestScoreBeforKilled != bestScore) {
+			GA.API.Design.NewEvent ("High_Scores", bestScore);		
+			GA.API.Design.NewEvent ("High_Scores:" + bestScore);
 			SoundManager.PlayHighScore ();
 		}
-		PostToLeaderboard (tmp);
+		PostToLeaderboard (bestScore);
 		GA.API.Design.NewEvent ("nbr_robber_Killed_game", score);
-		int counter2 = PlayerPrefs.GetInt ("KilledRobber",0) + score;
-		PlayerPrefs.SetInt ("KilledRobber", counter2);
+		int robberCounter = PlayerPrefs.GetInt ("KilledRobber",0) + score;
+		PlayerPrefs.SetInt ("KilledRobber", robberCounter);
 		GA.API.Design.NewEvent ("sum_Bullet_Game", sumBullet);
 		GA.API.Design.NewEvent ("nbr_Innocent_Saved_game", nbrInnocentSaved);
-		HudController.instance.AfficheGameOver (true, score, tmp, sumBullet);
+		HudController.instance.AfficheGameOver (true, score, bestScore, sumBullet);
 	}
 	
 	public void AddScore()

@@ -34,18 +34,18 @@ public class MovementScript : MonoBehaviour
 
 	private void MoveTowardsTarget()
 	{
-		Vector3 position = this.target.position;
-		Vector3 position2 = base.transform.position;
-		if (Vector3.Distance(position2, position) > this.stopDistance)
+		Vector3 targetPosition = this.target.position;
+		Vector3 currentPosition = base.transform.position;
+		if (Vector3.Distance(currentPosition, targetPosition) > this.stopDistance)
 		{
 			// Moving removes any emoticon left from a stop.
 			if (this.comicObj != null)
 			{
 				UnityEngine.Object.Destroy(this.comicObj);
 			}
-			Vector3 normalized = (position - position2).normalized;
-			base.transform.LookAt(base.transform.position + new Vector3(0f, 0f, 1f), normalized);
-			base.transform.Translate(normalized.x * this.speed * Time.deltaTime, normalized.y * this.speed * Time.deltaTime, normalized.z * this.speed * Time.deltaTime, Space.World);
+			Vector3 direction = (targetPosition - currentPosition).normalized;
+			base.transform.LookAt(base.transform.position + new Vector3(0f, 0f, 1f), direction);
+			base.transform.Translate(direction.x * this.speed * Time.deltaTime, direction.y * this.speed * Time.deltaTime, direction.z * this.speed * Time.deltaTime, Space.World);
 			return;
 		}
 		base.GetComponent<SpriteRenderer>().sprite = this.shotSprite;
@@ -55,28 +55,28 @@ public class MovementScript : MonoBehaviour
 		if (this.comicObj == null)
 		{
 			// The exclusive upper bound 4 requires at least four emoticon prefabs.
-			int num = UnityEngine.Random.Range(0, 4);
+			int emoticonIndex = UnityEngine.Random.Range(0, 4);
 			if (this.runPointNum == 0 || this.runPointNum == 1)
 			{
-				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
+				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 			}
 			else if (this.runPointNum == 2 || this.runPointNum == 3)
 			{
-				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
+				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 			}
 		}
 		// Angle to the player in degrees, minus 90 because the sprite faces up. For example, a
 		// player straight right gives 0 - 90 = -90.
-		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
-		base.transform.eulerAngles = new Vector3(0f, 0f, eulerAngles);
+		float angle = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
+		base.transform.eulerAngles = new Vector3(0f, 0f, angle);
 		this.coolDownBeforeShoot -= Time.deltaTime;
 		// The shot flag limits each robber to one bullet.
 		if (this.coolDownBeforeShoot < 0f && !this.shot)
 		{
 			this.shot = true;
-			this.ShotPlayer(eulerAngles);
+			this.ShotPlayer(angle);
 		}
 	}
 
@@ -87,12 +87,12 @@ public class MovementScript : MonoBehaviour
 			this.playerAudioSource.PlayOneShot(this.gunShot);
 		}
 		// Adding 90 back gives the bullet the world angle of the direction to the player.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
-		float num = this.player.transform.position.x - gameObject.transform.position.x;
-		float num2 = this.player.transform.position.y - gameObject.transform.position.y;
+		GameObject shotBullet = UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
+		float deltaX = this.player.transform.position.x - shotBullet.transform.position.x;
+		float deltaY = this.player.transform.position.y - shotBullet.transform.position.y;
 		// Fixed impulse of 15 along the direction to the player, taken from the muzzle position.
-		gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(num, num2).normalized * 15f, ForceMode2D.Impulse);
-		UnityEngine.Object.Destroy(gameObject, 2f);
+		shotBullet.GetComponent<Rigidbody2D>().AddForce(new Vector2(deltaX, deltaY).normalized * 15f, ForceMode2D.Impulse);
+		UnityEngine.Object.Destroy(shotBullet, 2f);
 	}
 
 	private GameObject comicObj;

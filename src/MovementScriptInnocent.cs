@@ -52,28 +52,28 @@ public class MovementScriptInnocent : MonoBehaviour
 
 	private void MoveTowardsTarget()
 	{
-		Vector3 position = this.target.position;
-		Vector3 position2 = base.transform.position;
-		if (Vector3.Distance(position2, position) > this.stopDistance)
+		Vector3 targetPosition = this.target.position;
+		Vector3 currentPosition = base.transform.position;
+		if (Vector3.Distance(currentPosition, targetPosition) > this.stopDistance)
 		{
 			if (this.comicObj != null)
 			{
 				UnityEngine.Object.Destroy(this.comicObj);
 			}
-			Vector3 normalized = (position - position2).normalized;
-			base.transform.LookAt(base.transform.position + new Vector3(0f, 0f, 1f), normalized);
-			base.transform.Translate(normalized.x * this.speed * Time.deltaTime, normalized.y * this.speed * Time.deltaTime, normalized.z * this.speed * Time.deltaTime, Space.World);
+			Vector3 direction = (targetPosition - currentPosition).normalized;
+			base.transform.LookAt(base.transform.position + new Vector3(0f, 0f, 1f), direction);
+			base.transform.Translate(direction.x * this.speed * Time.deltaTime, direction.y * this.speed * Time.deltaTime, direction.z * this.speed * Time.deltaTime, Space.World);
 			return;
 		}
 		this.innocentAnimator.SetBool("stopped", true);
 		base.GetComponent<SpriteRenderer>().sprite = this.idleSprite;
-		float eulerAngles = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
-		base.transform.eulerAngles = new Vector3(0f, 0f, eulerAngles);
+		float angle = Mathf.Atan2(this.player.transform.position.y - base.transform.position.y, this.player.transform.position.x - base.transform.position.x) * Mathf.Rad2Deg - 90f;
+		base.transform.eulerAngles = new Vector3(0f, 0f, angle);
 		// Counts down while stopped at any spot, but fleeing only starts from a shooting spot.
 		this.coolDownBeforeRun -= Time.deltaTime;
 		if (this.comicObj == null)
 		{
-			int num = UnityEngine.Random.Range(0, 4);
+			int emoticonIndex = UnityEngine.Random.Range(0, 4);
 			// Bystanders that have reached a run point show no emoticon.
 			if (!this.isRunPoint)
 			{
@@ -81,12 +81,12 @@ public class MovementScriptInnocent : MonoBehaviour
 				// half, to the left otherwise.
 				if (base.transform.position.x < 0f)
 				{
-					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(0.3f, 0.4f, 0f), Quaternion.identity);
+					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(0.3f, 0.4f, 0f), Quaternion.identity);
 					UnityEngine.Object.Destroy(this.comicObj, 0.5f);
 				}
 				else
 				{
-					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(-0.3f, 0.4f, 0f), Quaternion.identity);
+					this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(-0.3f, 0.4f, 0f), Quaternion.identity);
 					UnityEngine.Object.Destroy(this.comicObj, 0.5f);
 				}
 			}

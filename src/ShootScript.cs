@@ -28,8 +28,8 @@ public class ShootScript : MonoBehaviour
 		if (this.comicObj == null)
 		{
 			// Picks from the first two emoticon prefabs only.
-			int num = UnityEngine.Random.Range(0, 2);
-			this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[num], base.transform.position + new Vector3(1.5f, 0.5f, 0f), Quaternion.identity);
+			int emoticonIndex = UnityEngine.Random.Range(0, 2);
+			this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(1.5f, 0.5f, 0f), Quaternion.identity);
 			UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 		}
 		if (PlayerPrefs.GetInt("AudioOn") == 1)
@@ -39,18 +39,18 @@ public class ShootScript : MonoBehaviour
 		this.playerAnimator.SetBool("Shoot", this.shoot);
 		// Distance along y is used as the screen-to-world depth, which fits a camera looking down
 		// the y axis.
-		float num2 = Camera.main.transform.position.y - base.transform.position.y;
-		Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, num2));
+		float depth = Camera.main.transform.position.y - base.transform.position.y;
+		Vector3 cursor = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, depth));
 		Vector3 position = base.transform.position;
-		float num3 = vector.x - position.x;
-		float num4 = vector.y - position.y;
-		float eulerAngles = Mathf.Atan2(num4, num3) * Mathf.Rad2Deg;
+		float deltaX = cursor.x - position.x;
+		float deltaY = cursor.y - position.y;
+		float angle = Mathf.Atan2(deltaY, deltaX) * Mathf.Rad2Deg;
 		// Subtracting 90 turns the sprite, which faces up, toward the cursor.
-		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, eulerAngles - 90f));
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, eulerAngles));
-		gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(num3, num4).normalized * this.bulletForce, ForceMode2D.Impulse);
+		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle - 90f));
+		GameObject shotBullet = UnityEngine.Object.Instantiate(this.bullet, this.scope.transform.position, Quaternion.Euler(0f, 0f, angle));
+		shotBullet.GetComponent<Rigidbody2D>().AddForce(new Vector2(deltaX, deltaY).normalized * this.bulletForce, ForceMode2D.Impulse);
 		// Bullets expire after 2 s, so misses do not build up.
-		UnityEngine.Object.Destroy(gameObject, 2f);
+		UnityEngine.Object.Destroy(shotBullet, 2f);
 	}
 
 	/// <summary>
