@@ -23,7 +23,7 @@ public class HudController : MonoBehaviour
 		bool popupActive=false;
 		bool GameIsActive = false;
 		bool hasKilledHostage = false;
-		int score,BestScore,Accuracy;
+		int score,BestScore,SumBullet;
 		AchievementController achievement;
 		bool NewAchievement = false;
 		public GameObject AshievementButton;
@@ -161,14 +161,14 @@ public class HudController : MonoBehaviour
 			Error[i].SetActive(false);
 		}
 	}
-	public void AfficheGameOver(bool _hasKilledHostage,int _score, int _BestScore,int _Accuracy)
+	public void AfficheGameOver(bool _hasKilledHostage,int _score, int _BestScore,int _SumBullet)
 	{
 		// The values are kept in fields because the screen is built later, after the coroutine's
 		// delay.
 		hasKilledHostage=_hasKilledHostage;
 		score=_score;
 		BestScore=_BestScore;
-		Accuracy=_Accuracy;
+		SumBullet=_SumBullet;
 		StartCoroutine(waitBeforGameOver());
 	}
 	IEnumerator waitBeforGameOver()
@@ -192,11 +192,11 @@ public class HudController : MonoBehaviour
 		}
 		if(hasKilledHostage){HostageKilled.SetActive(true);PolicemanKilled.SetActive(false);}
 		else {HostageKilled.SetActive(false);PolicemanKilled.SetActive(true);}
-		// With score 30 and Accuracy 40 this shows "Accuracy : 75.00%". A score of zero or below
+		// With score 30 and SumBullet 40 this shows "Accuracy : 75.00%". A score of zero or below
 		// skips the division and shows 0%.
 		float accur = 0f;
 		if(score >0){
-			accur = ((float)score/Accuracy)*100f;
+			accur = ((float)score/SumBullet)*100f;
 					LabelAccuracy.text="Accuracy : "+accur.ToString("f2")+"%";
 		}
 		else { LabelAccuracy.text="Accuracy : 0%";}

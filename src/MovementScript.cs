@@ -11,7 +11,7 @@ public class MovementScript : MonoBehaviour
 	{
 		this.coolDownBeforeShoot = GameManager.Instance.TimeBeforeShoot;
 		this.speed = GameManager.Instance.Speed;
-		this.playerAudioSource = base.GetComponent<AudioSource>();
+		this.enemyAudioSource = base.GetComponent<AudioSource>();
 		// Random arrival tolerance of 0.1 to 0.8 units, so robbers do not stop on the exact same
 		// point.
 		this.stopDistance = UnityEngine.Random.Range(1f, 8f) / 10f;
@@ -20,8 +20,8 @@ public class MovementScript : MonoBehaviour
 		this.ShootPoints = GameManager.Instance.ShootPoints;
 		// The point index also chooses which side the emoticon appears on, so points 0 and 1 and
 		// points 2 and 3 must sit on opposite sides.
-		this.runPointNum = UnityEngine.Random.Range(0, this.ShootPoints.Length);
-		this.target = this.ShootPoints[this.runPointNum].transform;
+		this.shootPointNum = UnityEngine.Random.Range(0, this.ShootPoints.Length);
+		this.target = this.ShootPoints[this.shootPointNum].transform;
 	}
 
 	private void Update()
@@ -56,12 +56,12 @@ public class MovementScript : MonoBehaviour
 		{
 			// The exclusive upper bound 4 requires at least four emoticon prefabs.
 			int emoticonIndex = UnityEngine.Random.Range(0, 4);
-			if (this.runPointNum == 0 || this.runPointNum == 1)
+			if (this.shootPointNum == 0 || this.shootPointNum == 1)
 			{
 				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
 			}
-			else if (this.runPointNum == 2 || this.runPointNum == 3)
+			else if (this.shootPointNum == 2 || this.shootPointNum == 3)
 			{
 				this.comicObj = UnityEngine.Object.Instantiate(this.comicEmoticones[emoticonIndex], base.transform.position + new Vector3(-0.3f, 0.5f, 0f), Quaternion.identity);
 				UnityEngine.Object.Destroy(this.comicObj, 0.51f);
@@ -84,7 +84,7 @@ public class MovementScript : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("AudioOn") == 1)
 		{
-			this.playerAudioSource.PlayOneShot(this.gunShot);
+			this.enemyAudioSource.PlayOneShot(this.gunShot);
 		}
 		// Adding 90 back gives the bullet the world angle of the direction to the player.
 		GameObject shotBullet = UnityEngine.Object.Instantiate(this.bullet, this.enemyScope.transform.position, Quaternion.Euler(0f, 0f, angle + 90f));
@@ -101,7 +101,7 @@ public class MovementScript : MonoBehaviour
 
 	public AudioClip gunShot;
 
-	private AudioSource playerAudioSource;
+	private AudioSource enemyAudioSource;
 
 	public Sprite shotSprite;
 
@@ -121,7 +121,7 @@ public class MovementScript : MonoBehaviour
 
 	private GameObject[] ShootPoints;
 
-	private int runPointNum;
+	private int shootPointNum;
 
 	private Animator enemyAnimator;
 
